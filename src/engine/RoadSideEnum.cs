@@ -1,0 +1,10 @@
+namespace CarRacing.engine
+{
+    /// <summary>
+    /// Two road sides, Left and Right.
+    /// </summary>
+    public enum RoadSideEnum
+    {
+        Left, Right
+    }
+}
