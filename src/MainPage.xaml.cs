@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Data.Linq;
-using Microsoft.Phone.Data.Linq.Mapping;
 using CarRacing.engine;
 
 namespace CarRacing
