@@ -133,7 +133,6 @@ namespace CarRacing
             // check stays false until then.
             obstacleRunner.Start();
             speedTimer.Start();
-            actionTimer.Start();
             
 
             // Car

@@ -11,9 +11,9 @@ namespace CarRacing {
         }
 
         private void Button_Click(object sender, RoutedEventArgs e) {
-            // The typed name is placed into the query string unencoded, so GamePage reads it back
-            // from the "name" parameter; characters such as & or # change how that query parses.
-            NavigationService.Navigate(new Uri(String.Format("/GamePage.xaml?name={0}", PlayerName.Text), UriKind.Relative));
+            // The typed name is escaped into the query string, so GamePage reads it back whole from
+            // the "name" parameter, & and # included.
+            NavigationService.Navigate(new Uri(String.Format("/GamePage.xaml?name={0}", Uri.EscapeDataString(PlayerName.Text)), UriKind.Relative));
         }
 
         protected override void OnNavigatedTo(NavigationEventArgs e) {

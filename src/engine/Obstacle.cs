@@ -88,8 +88,7 @@ namespace CarRacing.engine
 
         /// <summary>
         /// Overlap test with inward margins of 3 on Y and 15 on X, so grazing contact does not
-        /// count. Only the car's left or right edge is tested against the obstacle's span, so a car
-        /// wider than the obstacle that covers it fully does not collide.
+        /// count.
         /// </summary>
         public bool CheckCollision(int x, int y, int width, int height)
         {
@@ -101,9 +100,7 @@ namespace CarRacing.engine
             {
                 int carX = x + width;
                 int obstacleX = (int)this.Position.X + this.Width;
-                if ((this.Position.X + xMargin < carX &&
-                      carX < obstacleX - xMargin) ||
-                    (this.Position.X + xMargin < x && x < obstacleX - xMargin))
+                if (this.Position.X + xMargin < carX && x < obstacleX - xMargin)
                 {
                     r = true;
                 }

@@ -38,9 +38,8 @@ namespace CarRacing.engine
 
         public IObstacle GetDoubleObstacle(RoadSideEnum roadSide)
         {
-            // The texture is swapped relative to the side: a left obstacle gets the right texture
-            // and the reverse. 260 by 55 is its collision box.
-            return new DoubleObstacle(roadSide == RoadSideEnum.Left ? doubleObstacleTextureRight : doubleObstacleTextureLeft, 260, 55, this.settings, roadSide);
+            // 260 by 55 is its collision box.
+            return new DoubleObstacle(roadSide == RoadSideEnum.Left ? doubleObstacleTextureLeft : doubleObstacleTextureRight, 260, 55, this.settings, roadSide);
         }
 
         /// <summary>

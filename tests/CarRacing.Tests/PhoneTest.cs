@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using CarRacing.engine;
 using PhoneShell;
 using Xunit;
@@ -23,6 +24,16 @@ namespace CarRacing.Tests
             Environment.SetEnvironmentVariable("PHONE_ISOSTORE", null);
             if (Directory.Exists(store))
                 Directory.Delete(store, true);
+        }
+
+        protected static string Lines(string screen)
+        {
+            return screen.Replace(Environment.NewLine, "|");
+        }
+
+        protected static ScoreItem[] StoredScores()
+        {
+            return new ScoreDataContext(ScoreDataContext.DBCOnnectionString).Scores.ToArray();
         }
 
         protected static void StoreScores(params (string Name, int Score)[] scores)

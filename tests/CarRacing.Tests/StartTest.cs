@@ -10,7 +10,7 @@ namespace CarRacing.Tests
         {
             StoreScores(("Ann", 5), ("Bob", 20));
 
-            Assert.Equal("car racing|Bob|20|Ann|5|<Start>", new Phone().Screen().Replace(System.Environment.NewLine, "|"));
+            Assert.Equal("car racing|Bob|20|Ann|5|<Start>", Lines(new Phone().Screen()));
         }
     }
 }
