@@ -50,13 +50,11 @@ namespace System.Windows.Navigation
 
     public class NavigationEventArgs : EventArgs
     {
-        public NavigationEventArgs(Uri uri, NavigationMode mode)
+        public NavigationEventArgs(NavigationMode mode)
         {
-            Uri = uri;
             NavigationMode = mode;
         }
 
-        public Uri Uri { get; private set; }
         public NavigationMode NavigationMode { get; private set; }
     }
 
@@ -153,13 +151,13 @@ namespace Microsoft.Phone.Controls
             page.NavigationContext = new NavigationContext(parts.Length > 1 ? parts[1] : "");
             if (Content != null)
                 backStack.Push(Content);
-            Show(page, new NavigationEventArgs(source, NavigationMode.New));
+            Show(page, new NavigationEventArgs(NavigationMode.New));
             return true;
         }
 
         public void GoBack()
         {
-            Show(backStack.Pop(), new NavigationEventArgs(null, NavigationMode.Back));
+            Show(backStack.Pop(), new NavigationEventArgs(NavigationMode.Back));
         }
 
         private void Show(PhoneApplicationPage page, NavigationEventArgs e)

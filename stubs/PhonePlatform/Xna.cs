@@ -56,10 +56,6 @@ namespace Microsoft.Xna.Framework
 
     public struct Rectangle
     {
-        public int X;
-        public int Y;
-        public int Width;
-        public int Height;
     }
 
     public class GameTimerEventArgs : EventArgs

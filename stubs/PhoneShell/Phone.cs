@@ -81,9 +81,9 @@ namespace PhoneShell
         /// <summary>The page's texts, or the last frame's draws while a page shares the graphics device.</summary>
         public string Screen()
         {
-            GraphicsDevice device = SharedGraphicsDeviceManager.Current.GraphicsDevice;
             if (!Running)
                 return "(closed)";
+            GraphicsDevice device = SharedGraphicsDeviceManager.Current.GraphicsDevice;
             if (device.SharingMode)
                 return string.Join(Environment.NewLine, device.Screen);
             return string.Join(Environment.NewLine, Elements(((PhoneApplicationFrame)app.RootVisual).Content)
