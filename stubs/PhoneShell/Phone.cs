@@ -53,14 +53,15 @@ namespace PhoneShell
             string[] words = line.Trim().Split(' ', 2);
             string argument = words.Length > 1 ? words[1] : "";
             PhoneApplicationFrame frame = (PhoneApplicationFrame)app.RootVisual;
+            TextBox textBox = Elements(frame.Content).OfType<TextBox>().FirstOrDefault();
             double number;
             bool isNumber = double.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
             try
             {
                 if (words[0] == "tap")
                     Elements(frame.Content).OfType<Button>().FirstOrDefault(button => button.Content == argument)?.OnClick();
-                else if (words[0] == "type" && Elements(frame.Content).OfType<TextBox>().Any())
-                    Elements(frame.Content).OfType<TextBox>().First().Text = argument;
+                else if (words[0] == "type" && textBox != null)
+                    textBox.Text = argument;
                 else if (words[0] == "tilt" && isNumber)
                     Accelerometer.Hold(new Vector3(0, (float)number, 0));
                 else if (words[0] == "wait" && isNumber)
