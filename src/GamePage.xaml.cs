@@ -156,12 +156,14 @@ namespace CarRacing
             acc.Stop();
 
             // save to score
-            ScoreDataContext db = new ScoreDataContext(ScoreDataContext.DBCOnnectionString);
-            // A score row is written on every navigation away from the page, including leaving
-            // mid-game, with whatever score was reached.
-            ScoreItem item = new ScoreItem() {Name= playerName, Score = settings.Score   };
-            db.Scores.InsertOnSubmit(item);
-            db.SubmitChanges();
+            using (ScoreDataContext db = new ScoreDataContext(ScoreDataContext.DBCOnnectionString))
+            {
+                // A score row is written on every navigation away from the page, including leaving
+                // mid-game, with whatever score was reached.
+                ScoreItem item = new ScoreItem() {Name= playerName, Score = settings.Score   };
+                db.Scores.InsertOnSubmit(item);
+                db.SubmitChanges();
+            }
             
             
             
@@ -289,7 +291,7 @@ namespace CarRacing
             obstaclesToDraw.ForEach(obst => obst.Move());
 
             // Check collision
-            if (obstaclesToDraw.Count > 0 && CheckCollision(car, obstaclesToDraw[0]))
+            if (obstaclesToDraw.Any(obst => CheckCollision(car, obst)))
             {
                 car.Destroyed = true;
                 stop = true;

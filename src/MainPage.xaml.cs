@@ -73,6 +73,7 @@ namespace CarRacing
                 db.Scores.DeleteAllOnSubmit(last);
                 db.SubmitChanges();
             }
+            db.Dispose();
 
 
         }

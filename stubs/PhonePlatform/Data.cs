@@ -18,7 +18,7 @@ namespace System.Data.Linq
         void Submit();
     }
 
-    public class DataContext
+    public class DataContext : IDisposable
     {
         private readonly string path;
         private readonly List<ITable> tables = new List<ITable>();
@@ -49,6 +49,11 @@ namespace System.Data.Linq
         public void SubmitChanges()
         {
             tables.ForEach(table => table.Submit());
+        }
+
+        /// <summary>Each call opens and closes its own connection, so none is left open here.</summary>
+        public void Dispose()
+        {
         }
 
         internal SqliteConnection Open()

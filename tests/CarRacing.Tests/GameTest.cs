@@ -75,6 +75,24 @@ namespace CarRacing.Tests
             Assert.DoesNotContain("red_little_car72", screen);
         }
 
+        [Fact]
+        public void TheCarCrashesIntoANewerObstacleWhileAnOlderOneStillWaitsBelowTheRoad()
+        {
+            StartGame();
+            Drive(s => Draws().Any(d => d.What.Contains("barrier") && d.Y > 500), 20, false);
+            MoveCarTo(Math.Clamp(Draws().Where(d => d.What.Contains("barrier") && d.Y < 500).OrderBy(d => d.Y).Last().X, 100, 628));
+            bool olderWaits = true;
+            for (Stopwatch clock = Stopwatch.StartNew(); !screen.Contains("bang") && clock.Elapsed.TotalSeconds < 5;)
+            {
+                olderWaits = Draws().Any(d => d.What.Contains("barrier") && d.Y > 500);
+                Run("wait 0.02");
+                Assert.False(!screen.Contains("bang") && Draws().Any(d => d.What.Contains("barrier") && d.Y > 355 && d.Y < 415
+                    && d.X + 17 < CarX() + 72 && CarX() < d.X + (d.What == "barrier_small" ? 64 : 260) - 17), screen);
+            }
+            Assert.Contains("bang", screen);
+            Assert.True(olderWaits);
+        }
+
         private void Run(string command)
         {
             screen = phone.Run(command);
