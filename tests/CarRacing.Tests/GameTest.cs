@@ -78,13 +78,14 @@ namespace CarRacing.Tests
         [Fact]
         public void TheCarCrashesIntoANewerObstacleWhileAnOlderOneStillWaitsBelowTheRoad()
         {
+            bool OlderWaits() => Draws().Any(d => d.What.Contains("barrier") && d.Y > 500);
             StartGame();
-            Drive(s => Draws().Any(d => d.What.Contains("barrier") && d.Y > 500), 20, false);
+            Drive(s => OlderWaits(), 20, false);
             MoveCarTo(Math.Clamp(Draws().Where(d => d.What.Contains("barrier") && d.Y < 500).OrderBy(d => d.Y).Last().X, 100, 628));
             bool olderWaits = true;
             for (Stopwatch clock = Stopwatch.StartNew(); !screen.Contains("bang") && clock.Elapsed.TotalSeconds < 5;)
             {
-                olderWaits = Draws().Any(d => d.What.Contains("barrier") && d.Y > 500);
+                olderWaits = OlderWaits();
                 Run("wait 0.02");
                 Assert.False(!screen.Contains("bang") && Draws().Any(d => d.What.Contains("barrier") && d.Y > 355 && d.Y < 415
                     && d.X + 17 < CarX() + 72 && CarX() < d.X + (d.What == "barrier_small" ? 64 : 260) - 17), screen);
