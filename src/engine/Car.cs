@@ -80,7 +80,7 @@ namespace CarRacing.engine
 
             // Tilt along the device Y axis steers; X is clamped to [minX, maxX]. For example,
             // Speed 6 and Y = 0.5 moves the car 3 px left per tick.
-            Position = new Vector2(Math.Max((float) minX, Math.Min((float)maxX,Position.X - accReading.Acceleration.Y * Speed)), 405f);
+            Position = new Vector2(Math.Max(minX, Math.Min(maxX,Position.X - accReading.Acceleration.Y * Speed)), 405f);
           
         }
     }
