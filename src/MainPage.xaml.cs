@@ -32,7 +32,7 @@ namespace CarRacing
             CreateDb();
 
             // All scores are loaded in descending order; only the first five are shown.
-            var results = (from ScoreItem s in db.Scores
+            var results = (from s in db.Scores
                            orderby s.Score descending
                            select s).ToList();
 
@@ -67,7 +67,7 @@ namespace CarRacing
             if (results.Count > 5)
             {
                 int lastOnTheList = results[4].Score;
-                var last = (from ScoreItem s in db.Scores
+                var last = (from s in db.Scores
                                where s.Score < lastOnTheList
                                select s).ToList();
                 db.Scores.DeleteAllOnSubmit(last);
